@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives a display name to level objects.
+/// </summary>
+interface IThing
+{
+    string Name { get; set; }
+}
