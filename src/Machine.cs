@@ -65,9 +65,7 @@ public class Machine : MonoBehaviour
     {
         switch (ItemName)
         {
-            // Matches "Umbrella", a different spelling from the purchase switch, so "Umbrela" is
-            // shown untranslated.
-            case "Umbrella":
+            case "Umbrela":
                 return "parasol";
             case "OxygenMask":
                 return "maska";
