@@ -18,7 +18,7 @@ public float Time;
 	}
 	public void StopSpawn()
 	{
-		StopCoroutine(SpawnDrop());
+		StopAllCoroutines();
 	}
 	/// <summary>
 	/// Each run spawns one drop at once, then restarts itself after Time seconds.
