@@ -40,7 +40,7 @@ public class RoofTile : MonoBehaviour
         var parent = this.gameObject.transform.parent;   
         var _Rigidb2d = parent.GetComponent<Rigidbody2D>();
         // The parent's edge collider becomes a solid surface once the tile is no longer hitable.
-        parent.GetComponent<EdgeCollider2D>().isTrigger = !hitable;
+        parent.GetComponent<EdgeCollider2D>().isTrigger = hitable;
         _Rigidb2d.gravityScale = 0;
         _Rigidb2d.bodyType = RigidbodyType2D.Static;
     }
