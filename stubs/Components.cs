@@ -14,7 +14,7 @@ namespace UnityEngine
         FreezeAll = 7
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Static }
 
     /// <summary>Holds its values; nothing moves by itself.</summary>
     public class Rigidbody2D : Component

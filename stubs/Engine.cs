@@ -262,6 +262,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour script)
                 {
                     scripts.Remove(script);
+                    // Only a script that has run (had its Start) gets OnDestroy, as in Unity.
                     if (script.started) Send(script, "OnDestroy");
                 }
             }

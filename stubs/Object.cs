@@ -45,7 +45,7 @@ namespace UnityEngine
         public bool activeSelf => active;
         internal bool activeInHierarchy => active && !destroyed && (ReferenceEquals(transform.parent, null) || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject(string name = "GameObject")
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform { gameObject = this };

@@ -27,7 +27,7 @@ public class DialogAndBossTests : GameTest
         var stick = Scenes.Make("Joystick", 3, 3).AddComponent<Joystick>();
         var scene = Scenes.Zone<CameraTrigger>("Cutscene", 10);
         scene.StartTarget = GameObject.FindWithTag("Player");
-        scene.NewCameraTarget = grandma;
+        scene.NewCameraTarget = Scenes.Make("Square", 15);
         scene.Joystick = stick.gameObject;
         scene.ElementsToHIde = new GameObject[0];
         scene.MessageBox = box;
@@ -44,11 +44,12 @@ public class DialogAndBossTests : GameTest
         WalkTo(10);
         Assert.True(scene.DialogButton.activeSelf);
         Assert.False(Player.CanJump);
-        Assert.Same(grandma.transform, camera.Target);
+        Assert.Same(scene.NewCameraTarget.transform, camera.Target);
         Assert.Equal(mobileSewage, !CrossPlatformInputManager.HasAxis("Horizontal"));
         Assert.Equal(mobileSewage, master.LeftAnalog.transform.localScale == Vector3.zero && !stick.gameObject.activeSelf);
         Seconds(2.1f);
         Assert.Equal("Babcia: Hi \n", master.InfoText);
+        Assert.Same(grandma.transform, camera.Target);
         Assert.Equal("hi", voice.clip.name);
         Assert.Equal(Vector3.one, box.Box.transform.localScale);
         Next(mobileSewage);

@@ -23,8 +23,12 @@ public class Level1Tests : GameTest
         Assert.Equal("Użyj `e` w celu interakcji.", master.ToolTipText);
         Input.Press(KeyCode.E);
         Engine.Step(3);
-        Input.Release(KeyCode.E);
         Assert.True(lever.state);
+        Engine.Step(12);
+        Assert.False(lever.state);
+        Seconds(0.3f);
+        Assert.True(lever.state);
+        Input.Release(KeyCode.E);
         Assert.True(lever.GetComponent<Animator>().GetBool("state"));
         Assert.True(master.SwitchState[0]);
 
