@@ -181,6 +181,7 @@ namespace UnityEngine
             foreach (var c in _routines.ToArray())
             {
                 if (c.done) continue;
+                // A coroutine stops with its script or when its object is inactive.
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
                 else if (Frame >= c.resumeFrame && time + 1e-4f >= c.resumeTime && (c.waitFor == null || c.waitFor.done)) Advance(c);
             }
@@ -192,8 +193,6 @@ namespace UnityEngine
             foreach (var c in _routines.Where(which)) c.done = true;
             _routines.RemoveAll(c => c.done);
         }
-
-        internal static void StopInactiveCoroutines() => StopCoroutines(c => !c.owner.gameObject.activeInHierarchy);
 
         // ---- creation and destruction ----
 
@@ -266,7 +265,6 @@ namespace UnityEngine
                     if (script.started) Send(script, "OnDestroy");
                 }
             }
-            _routines.RemoveAll(r => r.owner.destroyed);
         }
     }
 

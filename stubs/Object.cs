@@ -76,11 +76,7 @@ namespace UnityEngine
 
         public bool CompareTag(string other) => tag == other;
 
-        public void SetActive(bool value)
-        {
-            active = value;
-            if (!value) Engine.StopInactiveCoroutines();
-        }
+        public void SetActive(bool value) => active = value;
 
         static IEnumerable<GameObject> Live => Engine.objects.Where(o => o.activeInHierarchy);
         public static GameObject Find(string name) => Live.FirstOrDefault(o => o.name == name);
