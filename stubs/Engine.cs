@@ -97,15 +97,18 @@ namespace UnityEngine
 
         static void Contacts()
         {
-            var colliders = objects.Where(o => o.activeInHierarchy)
+            var boxes = objects.Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<Collider2D>())
-                .Where(c => c.enabled && !c.destroyed && Size(c).x != 0 && Size(c).y != 0).ToList();
+                .Where(c => c.enabled && !c.destroyed)
+                .Select(c => new Box(c)).Where(b => b.size.x != 0 && b.size.y != 0).ToList();
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
-            for (var i = 0; i < colliders.Count; i++)
-                for (var j = i + 1; j < colliders.Count; j++)
+            for (var i = 0; i < boxes.Count; i++)
+                for (var j = i + 1; j < boxes.Count; j++)
                 {
-                    var (a, b) = colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]);
-                    if (Meet(a, b)) now[(a, b)] = a.isTrigger || b.isTrigger;
+                    if (!boxes[i].Meets(boxes[j])) continue;
+                    var (a, b) = boxes[i].collider.id < boxes[j].collider.id
+                        ? (boxes[i].collider, boxes[j].collider) : (boxes[j].collider, boxes[i].collider);
+                    now[(a, b)] = a.isTrigger || b.isTrigger;
                 }
             var before = _touching;
             _touching = now;
@@ -118,21 +121,30 @@ namespace UnityEngine
                 if (!now.ContainsKey(pair.Key)) Report(pair.Key, pair.Value, "Exit");
         }
 
-        static Vector2 Size(Collider2D c)
+        /// <summary>A collider's box and body, taken once per contact pass.</summary>
+        readonly struct Box
         {
-            var s = c.transform.lossyScale;
-            return new Vector2(c.size.x * Math.Abs(s.x), c.size.y * Math.Abs(s.y));
-        }
+            public readonly Collider2D collider;
+            readonly Rigidbody2D _body;
+            readonly Vector2 _centre;
+            public readonly Vector2 size;
 
-        static bool Meet(Collider2D a, Collider2D b)
-        {
-            var bodyA = a.GetComponentInParent<Rigidbody2D>();
-            var bodyB = b.GetComponentInParent<Rigidbody2D>();
-            if (bodyA == null && bodyB == null || ReferenceEquals(bodyA, bodyB)) return false;
-            Vector2 centreA = a.transform.position + (Vector3)a.offset, centreB = b.transform.position + (Vector3)b.offset;
-            Vector2 sizeA = Size(a), sizeB = Size(b);
-            return Math.Abs(centreA.x - centreB.x) < (sizeA.x + sizeB.x) / 2
-                && Math.Abs(centreA.y - centreB.y) < (sizeA.y + sizeB.y) / 2;
+            public Box(Collider2D c)
+            {
+                collider = c;
+                _body = c.GetComponentInParent<Rigidbody2D>();
+                _centre = c.transform.position + (Vector3)c.offset;
+                var scale = c.transform.lossyScale;
+                size = new Vector2(c.size.x * Math.Abs(scale.x), c.size.y * Math.Abs(scale.y));
+            }
+
+            /// <summary>Strict overlap, one side with a body, and not the same body.</summary>
+            public bool Meets(Box other)
+            {
+                if (_body == null && other._body == null || ReferenceEquals(_body, other._body)) return false;
+                return Math.Abs(_centre.x - other._centre.x) < (size.x + other.size.x) / 2
+                    && Math.Abs(_centre.y - other._centre.y) < (size.y + other.size.y) / 2;
+            }
         }
 
         static void Report((Collider2D a, Collider2D b) pair, bool trigger, string phase)
