@@ -147,7 +147,7 @@ public class Player : MonoBehaviour, ICharacter
 
     private bool CanIJump()
     {
-        return !hasUmbrellaUp && !hasMask && grounded;
+        return CanJump && !hasUmbrellaUp && !hasMask && grounded;
     }
 
     private void SetAnimatorParameters()
@@ -168,7 +168,8 @@ public class Player : MonoBehaviour, ICharacter
         var horizontalInput = (int)CrossPlatformInputManager.GetAxis("Horizontal");
         Move(horizontalInput);
 
-        // A jump needs the ground, no umbrella, no mask, and an expired cooldown.
+        // A jump needs CanJump (cleared during a cutscene), the ground, no umbrella, no mask, and an
+        // expired cooldown.
         if (CanIJump() && _timerJump == 0f)
         {
             if (Input.GetKeyDown(KeyCode.UpArrow) || CrossPlatformInputManager.GetButtonDown("Jump"))

@@ -44,6 +44,10 @@ public class DialogAndBossTests : GameTest
         WalkTo(10);
         Assert.True(scene.DialogButton.activeSelf);
         Assert.False(Player.CanJump);
+        var fall = Player.GetComponent<Rigidbody2D>().velocity.y;
+        Tap(KeyCode.UpArrow);
+        Assert.Equal(fall, Player.GetComponent<Rigidbody2D>().velocity.y);
+        Assert.Equal("", Player.JumpTimer.text);
         Assert.Same(scene.NewCameraTarget.transform, camera.Target);
         Assert.Equal(mobileSewage, !CrossPlatformInputManager.HasAxis("Horizontal"));
         Assert.Equal(mobileSewage, master.LeftAnalog.transform.localScale == Vector3.zero && !stick.gameObject.activeSelf);
