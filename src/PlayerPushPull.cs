@@ -5,7 +5,8 @@ public class PlayerPushPull : MonoBehaviour
 {
     /// <summary>
     /// isPushing is true only while touching a "Pushable" with the vertical axis off zero or a
-    /// left/right arrow held. Any other staying collider clears it.
+    /// left/right arrow held. Any other staying collider clears it. The touched box's BoxPull
+    /// follows the push state.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
@@ -19,8 +20,26 @@ public class PlayerPushPull : MonoBehaviour
             }
             else
                 gameObject.GetComponent<Player>().isPushing = false;
+            SetBeingPushed(collision, gameObject.GetComponent<Player>().isPushing);
         }
         else
            gameObject.GetComponent<Player>().isPushing = false;
+    }
+
+    /// <summary>
+    /// A box the player leaves is no longer pushed, so its BoxPull pins it again.
+    /// </summary>
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        SetBeingPushed(collision, false);
+    }
+
+    static void SetBeingPushed(Collider2D box, bool state)
+    {
+        var boxPull = box.GetComponent<BoxPull>();
+        if (boxPull != null)
+        {
+            boxPull.beingPushed = state;
+        }
     }
 }

@@ -312,7 +312,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B5_BoxMovesOnlyWhenPushedAndLocksAtItsTarget()
+    public void B5_PlayerPushesTheBoxWhichLocksAtItsTarget()
     {
         var master = Scenes.Level(1);
         var box = Scenes.Area("Box", 0, 0.5f, "Pushable");
@@ -322,8 +322,12 @@ public class MenuAndPlayerTests : GameTest
         blocker.MaxX = 20;
         blocker.DesiredXPos = 10;
         blocker.ObjectToActive = Scenes.Make("Glass", active: false);
-        var pull = box.AddComponent<BoxPull>();
-        pull.canMove = true;
+        box.AddComponent<BoxPull>().canMove = true;
+        void PushTo(float x)
+        {
+            box.transform.position = new Vector3(x, 0.5f);
+            WalkTo(x - 0.5f);
+        }
         Engine.Step(1);
         var free = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionY;
         Assert.Equal(free, body.constraints);
@@ -331,15 +335,17 @@ public class MenuAndPlayerTests : GameTest
         Engine.Step(1);
         Assert.True(Player.isPushing);
         Assert.Equal(free, body.constraints);
-        box.transform.position = new Vector3(3, 0.5f);
+        PushTo(3);
+        Assert.Equal(3, box.transform.position.x);
+        Input.Release(KeyCode.RightArrow);
+        WalkTo(-5);
+        box.transform.position = new Vector3(6, 0.5f);
         Engine.Step(1);
-        Assert.Equal(0, box.transform.position.x);
+        Assert.Equal(3, box.transform.position.x);
         WalkTo(0, 5);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
-        WalkTo(0);
-        pull.beingPushed = true;
-        box.transform.position = new Vector3(10, 0.5f);
-        Engine.Step(1);
+        Input.Press(KeyCode.RightArrow);
+        PushTo(10);
         Assert.Equal(10, box.transform.position.x);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
         Assert.True(blocker.ObjectToActive.activeSelf);
