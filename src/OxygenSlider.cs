@@ -49,17 +49,14 @@ public class OxygenSlider : MonoBehaviour
                 _sliderState = SliderMaxValue;
                 _Slider.value = _sliderState;
                 _isInOToxicCloud = false;
-                // StopCoroutine given a fresh enumerator does not stop running loops; clearing
-                // _isInOToxicCloud is what ends them.
-                StopCoroutine(Damage());
+                StopAllCoroutines();
             }
 
-            if (!_Player.hasMask)
+            // _isInOToxicCloud tells that a damage loop runs, so only one drains at a time.
+            if (!_Player.hasMask && !_isInOToxicCloud)
             {
                 Slider.transform.localScale = Vector3.one * 1f;
                 _isInOToxicCloud = true;
-                // This runs every physics step without the mask, so damage loops stack up and
-                // oxygen drains much faster than one tick every 2 s.
                 StartCoroutine(Damage());
             }
         }
@@ -79,6 +76,7 @@ public class OxygenSlider : MonoBehaviour
         _sliderState = SliderMaxValue;
         _Slider.value = _sliderState;
         _isInOToxicCloud = false;
+        StopAllCoroutines();
     }
     IEnumerator Damage()
     {

@@ -291,7 +291,11 @@ public class MenuAndPlayerTests : GameTest
         Engine.Step(1);
         WalkTo(100);
         Assert.Equal(Vector3.one, cloud.Slider.transform.localScale);
-        Assert.True(slider.value < 2000);
+        Assert.Equal(1900, slider.value);
+        Seconds(1.9f);
+        Assert.Equal(1900, slider.value);
+        Seconds(0.2f);
+        Assert.Equal(1800, slider.value);
         Input.Press(KeyCode.G);
         Engine.Step(2);
         Assert.True(player.hasMask);
@@ -301,13 +305,18 @@ public class MenuAndPlayerTests : GameTest
         Input.Release(KeyCode.G);
         Engine.Step(2);
         Assert.False(player.hasMask);
-        Assert.True(slider.value < 2000);
+        Assert.Equal(1900, slider.value);
+        Seconds(2.1f);
+        Assert.Equal(1800, slider.value);
         WalkTo(0);
         Assert.Equal(Vector3.zero, cloud.Slider.transform.localScale);
         Assert.Equal(2000, slider.value);
+        Seconds(1);
         cloud.DamagePoints = 1000;
         WalkTo(100);
-        Engine.Step(1);
+        Seconds(1.5f);
+        Assert.False(player == null);
+        Seconds(0.6f);
         Assert.True(player == null);
     }
 
