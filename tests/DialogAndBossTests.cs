@@ -285,8 +285,10 @@ public class DialogAndBossTests : GameTest
         Assert.Equal(90, body.transform.position.x, 1);
         Assert.Equal(0, body.transform.position.y);
 
+        var mainCamera = GameObject.FindWithTag("MainCamera");
+        mainCamera.SetActive(false);
         WalkTo(90, 3);
-        Assert.True(animator.GetBool("Dead"));
+        Assert.True(animator.GetBool("Dead") && mainCamera.activeSelf);
         Assert.False(toxic.enabled || boss.CamerToSwitchOff.activeSelf || master.spawnRoof);
         Assert.True(boss.CamerTriggerEndBoss.activeSelf && boss.CameraTriggerEndGame.activeSelf);
         Assert.Equal(Vector3.zero, boss.StartCollider.transform.localScale);

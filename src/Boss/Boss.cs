@@ -27,11 +27,14 @@ namespace Boss
         private bool _isMoving;
         private bool _wasCloud;
         private BossMovingAttack _bossMovingAttack;
+        private GameObject _mainCamera;
 
         public void Start()
         {
             _animator = gameObject.GetComponent<Animator>();
             _bossMovingAttack = GetComponent<BossMovingAttack>();
+            // Kept while the camera is active: a tag lookup no longer finds it once it is inactive.
+            _mainCamera = GameObject.FindWithTag("MainCamera");
         }
 
         public void StartFight()
@@ -70,7 +73,7 @@ namespace Boss
         {
             ToxicColoud.GetComponent<BoxCollider2D>().enabled = false;
             CamerToSwitchOff.SetActive(false);
-            GameObject.FindWithTag("MainCamera").SetActive(true);
+            _mainCamera.SetActive(true);
             _animator.SetBool("Red", false);
             _animator.SetBool("Green", false);
             _animator.SetBool("Jump", false);
