@@ -28,12 +28,11 @@ public class Machine : MonoBehaviour
             return;
         }
 
-        // With too few coins, only a tooltip is shown; the InfoText trade offer is never cleared
-        // on exit.
+        // With too few coins, only a tooltip is shown. The trade offer goes on exit or purchase.
         if (_gameMaster.score >= _coinsNeeded)
         {
             _gameMaster.SetInfoText(string.Format("Wymień {0} monet na {1}", _coinsNeeded, TranslateItem()));
-            if (_player.TimerAction == 0 && CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E))
+            if (_player.TimerAction == 0 && (CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E)))
             {
                 _player.TimerAction = 1;
                 _player.ImageAction.sprite = _player.ImageActionActiveSprite;
@@ -79,6 +78,7 @@ public class Machine : MonoBehaviour
         if (null != _gameMaster)
         {
             _gameMaster.SetToolTipText(string.Empty);
+            _gameMaster.SetInfoText(string.Empty);
         }
     }
 
@@ -87,6 +87,7 @@ public class Machine : MonoBehaviour
         if (collision.CompareTag(Tags.Player.ToString()))
         {
             _gameMaster.SetToolTipText(string.Empty);
+            _gameMaster.SetInfoText(string.Empty);
         }
     }
 

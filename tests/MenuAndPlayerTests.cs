@@ -185,8 +185,12 @@ public class MenuAndPlayerTests : GameTest
         master.score = 5;
         Engine.Step(1);
         Assert.Equal("Wymień 5 monet na " + word, master.InfoText);
+        WalkTo(0);
+        Assert.Equal("", master.InfoText);
+        WalkTo(10);
         Tap(KeyCode.E);
         Assert.Equal(0, master.score);
+        Assert.Equal("", master.InfoText);
         Assert.True(machine == null);
         var player = Player;
         Assert.True(item == "Umbrela" ? player.CanUseUmbrela : player.CanUseMask);
