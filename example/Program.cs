@@ -62,7 +62,8 @@ static class Program
         Input.Press(KeyCode.E);
         Engine.Step(1);
         Input.Release(KeyCode.E);
-        Engine.Step(1);
+        // Waits out the one-second action cooldown, as a player walking on would.
+        Engine.Step(55);
     }
 
     static void Show(string step)

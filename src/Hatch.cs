@@ -33,9 +33,7 @@ public class Hatch : MonoBehaviour {
                 if (state == trueFalse)
                 {
                     _GameMaster.SetToolTipText("Wciśnij przycisk akcji, żeby otworzyć właz.");
-                    // && binds tighter than ||, so pressing E skips the TimerAction check; only
-                    // the touch button waits for the timer.
-                    if(_Player.TimerAction == 0 && CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown("e"))
+                    if(_Player.TimerAction == 0 && (CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown("e")))
                     {
                         _Player.TimerAction = 1;
 						_Player.ImageAction.sprite = _Player.ImageActionActiveSprite; 

@@ -23,9 +23,7 @@ public class KeyLock : MonoBehaviour {
             {
                 _GameMaster.SetToolTipText("Zaczekaj na babcię i wtedy bedziesz mógł ukończyć poziom");
 
-                // As in Hatch, pressing E skips the TimerAction gate because of operator
-                // precedence.
-                if (_Player.TimerAction == 0 && CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E))
+                if (_Player.TimerAction == 0 && (CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E)))
                 {
                     _Player.TimerAction = 1;
                     _Player.ImageAction.sprite = _Player.ImageActionActiveSprite;

@@ -37,11 +37,9 @@ public class MainSwitch : MonoBehaviour
             }
 
 
-            // && binds tighter than ||, so pressing the e key passes even while TimerAction is
-            // non-zero.
             if (_Player.TimerAction == 0f
-                && UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Action")
-                || Input.GetKeyDown("e"))
+                && (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Action")
+                || Input.GetKeyDown("e")))
             {
                 _Player.TimerAction = 1f;
                 _Player.ImageAction.sprite = _Player.ImageActionActiveSprite;

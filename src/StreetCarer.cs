@@ -78,9 +78,7 @@ public class StreetCarer : MonoBehaviour
                     break;
             }
 
-            // && binds tighter than ||, so pressing E passes even during the Action cooldown. Only
-            // the Action button respects it.
-            if (_Player.TimerAction == 0f && CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E))
+            if (_Player.TimerAction == 0f && (CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown(KeyCode.E)))
             {
                 // One-second cooldown, counted down by Player.
                 _Player.TimerAction = 1f;

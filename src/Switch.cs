@@ -40,7 +40,7 @@ public class Switch : MonoBehaviour
             }
 
             if (!UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Action") &&
-                !Input.GetKey("e"))
+                !Input.GetKeyDown("e"))
             {
                 return;
             }

@@ -22,13 +22,9 @@ public class Level1Tests : GameTest
         Seconds(1);
         Assert.Equal("Użyj `e` w celu interakcji.", master.ToolTipText);
         Input.Press(KeyCode.E);
-        Engine.Step(3);
-        Assert.True(lever.state);
-        Engine.Step(12);
-        Assert.False(lever.state);
         Seconds(0.3f);
-        Assert.True(lever.state);
         Input.Release(KeyCode.E);
+        Assert.True(lever.state);
         Assert.True(lever.GetComponent<Animator>().GetBool("state"));
         Assert.True(master.SwitchState[0]);
 
@@ -48,39 +44,45 @@ public class Level1Tests : GameTest
         master.SwitchCode = new[] { true, false, true, false };
         var carer = Scenes.Get<StreetCarer>("StreetCarer");
         var sign = GameObject.FindWithTag("textMash").GetComponent<TextMesh>();
+        // Each talk waits out the one-second action cooldown of the one before.
+        void Talk()
+        {
+            Tap(KeyCode.E);
+            Seconds(1.1f);
+        }
         WalkTo(10);
         Assert.Equal("Porozmawiaj", master.ToolTipText);
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(1, master.partQuest);
         Assert.True(carer.FirstCameraTrigger.activeSelf);
         Assert.Equal("UŁOŻENIE DŻWIGNI : \n Pierwsza na dół \n Druga do góry \n Trzecia na dół \n Czwarta do góry \n IDŹ W LEWO", sign.text);
 
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(1, master.partQuest);
         master.SwitchState = (bool[])master.SwitchCode.Clone();
         Engine.Step(1);
         Assert.Equal("Mariusz: Ustawiłem dźwignie!", master.ToolTipText);
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(2, master.partQuest);
         Assert.True(carer.SecondCameraTrigger.activeSelf && carer.CameraTriggerToEnableFirstPart.activeSelf && carer.GrandmaTrigger.activeSelf);
         Assert.Equal("PRZESUŃ SKRZYNIE \n ŻEBY ZNISZCZYĆ \n SZKŁO NA DRODZE", sign.text);
 
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(2, master.partQuest);
         master.grandmaIsBySteetCarer = true;
         Engine.Step(1);
         Assert.Equal("Mariusz: Przyszedłem z babcią.", master.ToolTipText);
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(3, master.partQuest);
         Assert.True(carer.ThirdCameraTrigger.activeSelf);
         Assert.True(carer.UmbrelaMachine.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal("machineOn", carer.UmbrelaMachine.GetComponent<SpriteRenderer>().sprite.name);
 
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(3, master.partQuest);
         Assert.StartsWith("PRZYTRZYMAJ KLAWISZ [Z]", master.ToolTipText);
         Player.CanUseUmbrela = true;
-        Tap(KeyCode.E);
+        Talk();
         Assert.Equal(4, master.partQuest);
         Assert.True(carer.Grandma.GetComponent<GrandmaBehavior>().canMove);
         Assert.True(master.spawnRoof);
@@ -176,6 +178,7 @@ public class Level1Tests : GameTest
         Tap(KeyCode.E);
         Assert.False(keyLock._Panel.activeSelf);
         master.canFinishLevel = true;
+        Seconds(1.1f);
         Tap(KeyCode.E);
         Assert.NotNull(GameObject.Find("EndScreen"));
         Assert.True(master != null && master.end);
