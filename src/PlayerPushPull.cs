@@ -4,17 +4,17 @@ using UnityStandardAssets.CrossPlatformInput;
 public class PlayerPushPull : MonoBehaviour
 {
     /// <summary>
-    /// isPushing is true only while touching a "Pushable" with the vertical axis off zero or a
+    /// isPushing is true only while touching a "Pushable" with the horizontal axis off zero or a
     /// left/right arrow held. Any other staying collider clears it. The touched box's BoxPull
     /// follows the push state.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
-        float moveVerticalInput = CrossPlatformInputManager.GetAxis("Vertical");
+        float moveHorizontalInput = CrossPlatformInputManager.GetAxis("Horizontal");
 
         if (collision.tag == "Pushable")
         {
-            if (moveVerticalInput > 0  || moveVerticalInput < 0 || Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.LeftArrow))
+            if (moveHorizontalInput > 0  || moveHorizontalInput < 0 || Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.LeftArrow))
             {
                 gameObject.GetComponent<Player>().isPushing = true;
             }

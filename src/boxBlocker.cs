@@ -60,7 +60,7 @@ public class boxBlocker : MonoBehaviour
 
     void BlockXAxisMinMax()
     {
-        float hAxis = CrossPlatformInputManager.GetAxis("Vertical");
+        float hAxis = CrossPlatformInputManager.GetAxis("Horizontal");
         // && binds tighter than ||. A MaxX of 0 disables only the axis branch, while holding right
         // still applies the MaxX check.
         if (MaxX != 0 && hAxis > 0 || Input.GetKey("right"))
@@ -89,7 +89,7 @@ public class boxBlocker : MonoBehaviour
 
     static bool IsMoving()
     {
-        var hAxis = CrossPlatformInputManager.GetAxis("Vertical");
+        var hAxis = CrossPlatformInputManager.GetAxis("Horizontal");
         return hAxis > 0 || hAxis < 0 || Input.GetKey("right") || Input.GetKey("left");
     }
 }

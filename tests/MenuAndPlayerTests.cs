@@ -355,6 +355,11 @@ public class MenuAndPlayerTests : GameTest
         box.transform.position = new Vector3(6, 0.5f);
         Engine.Step(1);
         Assert.Equal(3, box.transform.position.x);
+        CrossPlatformInputManager.SetAxis("Horizontal", -1);
+        PushTo(-20);
+        Assert.Equal(-20, box.transform.position.x);
+        Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
+        CrossPlatformInputManager.SetAxis("Horizontal", 0);
         WalkTo(0, 5);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
         Input.Press(KeyCode.RightArrow);
