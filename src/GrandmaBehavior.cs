@@ -98,10 +98,11 @@ public class GrandmaBehavior : MonoBehaviour, ICharacter
         while (elapsedTime < time)
         {
             _Renderer.color = colors[index % 2];
-            elapsedTime += Time.deltaTime;
+            elapsedTime += intervalTime;
             index++;
             yield return new WaitForSeconds(intervalTime);
         }
+        _Renderer.color = Color.white;
     }
 
     /// <summary>

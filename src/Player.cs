@@ -247,10 +247,11 @@ public class Player : MonoBehaviour, ICharacter
         while (elapsedTime < time)
         {
             _Renderer.color = colors[index % 2];
-            elapsedTime += Time.deltaTime;
+            elapsedTime += intervalTime;
             index++;
             yield return new WaitForSeconds(intervalTime);
         }
+        _Renderer.color = Color.white;
     }
 
     private void HandleAnimationLayers()

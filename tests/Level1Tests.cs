@@ -132,6 +132,8 @@ public class Level1Tests : GameTest
 
         grandma.Damage(9);
         Assert.Equal(1, grandma.hp);
+        Seconds(0.1f);
+        Assert.Equal(Color.white, grandma.GetComponent<SpriteRenderer>().color);
         grandma.Damage(1);
         Engine.Step(1);
         Assert.True(grandma == null);

@@ -248,6 +248,8 @@ public class MenuAndPlayerTests : GameTest
         player.Damage(3);
         Assert.Equal(7, player.hp);
         Assert.Equal(Color.blue, player.GetComponent<SpriteRenderer>().color);
+        Seconds(0.1f);
+        Assert.Equal(Color.white, player.GetComponent<SpriteRenderer>().color);
         player.Damage(7);
         Engine.Step(2);
         Assert.True(player == null);
