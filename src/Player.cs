@@ -49,6 +49,7 @@ public class Player : MonoBehaviour, ICharacter
 
     private bool _isMoveSoundPlaying;
     private float _timerJump;
+    private bool _jumpPressed;
     public float TimerAction;
     public float TimerUmbrella;
     private float _timerMask;
@@ -84,6 +85,12 @@ public class Player : MonoBehaviour, ICharacter
     void Update()
     {
         SetAnimatorParameters();
+
+        // Kept until the next physics step, which may not run on the frame of the press.
+        if (Input.GetKeyDown(KeyCode.UpArrow) || CrossPlatformInputManager.GetButtonDown("Jump"))
+        {
+            _jumpPressed = true;
+        }
 
         // The umbrella cannot be raised on a frame where Jump is pressed or Up is held, or while
         // its cooldown runs. TimerUmbrella must be exactly 0.
@@ -172,13 +179,14 @@ public class Player : MonoBehaviour, ICharacter
         // expired cooldown.
         if (CanIJump() && _timerJump == 0f)
         {
-            if (Input.GetKeyDown(KeyCode.UpArrow) || CrossPlatformInputManager.GetButtonDown("Jump"))
+            if (_jumpPressed)
             {
                 Jump(jumpPower);
                 ImageJump.sprite = ImageJumpActiveSprite;
                 _timerJump = _cooldown;
             }
         }
+        _jumpPressed = false;
 
         // && binds tighter than ||, so releasing the Jump button resets the icon whatever CanJump
         // holds.

@@ -220,7 +220,7 @@ public class MenuAndPlayerTests : GameTest
         CrossPlatformInputManager.SetAxis("Horizontal", 0);
 
         Input.Press(KeyCode.UpArrow);
-        Engine.Step(1);
+        Engine.Step(2);
         Input.Release(KeyCode.UpArrow);
         Assert.Equal(40, body.velocity.y, 3);
         Assert.Equal("jump", master.GetComponent<AudioSource>().clip.name);
@@ -232,7 +232,7 @@ public class MenuAndPlayerTests : GameTest
         Assert.False(player.GetComponent<Animator>().GetBool("Grounded"));
         Seconds(1);
         Input.Press(KeyCode.UpArrow);
-        Engine.Step(1);
+        Engine.Step(2);
         Input.Release(KeyCode.UpArrow);
         Assert.True(body.velocity.y < 0);
         WalkTo(0);
