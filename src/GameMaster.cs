@@ -251,7 +251,7 @@ public class GameMaster : MonoBehaviour
     }
 
     /// <summary>
-    /// Color takes 0..1 floats, so 255 is clamped to 1; "off" stays at full alpha as well.
+    /// Color takes 0..1 floats, so 255 is clamped to 1; "off" dims the icon to alpha 60/255.
     /// </summary>
     public void SwitchUmbrella(bool state)
     {
@@ -262,7 +262,7 @@ public class GameMaster : MonoBehaviour
         }
         else
         {
-            _Player.ImageUmbrela.color = new Color(255, 255, 255, 60);
+            _Player.ImageUmbrela.color = new Color(255, 255, 255, 60f / 255);
         }
     }
 
@@ -275,7 +275,7 @@ public class GameMaster : MonoBehaviour
         }
         else
         {
-            _Player.ImageMask.color = new Color(255, 255, 255, 60);
+            _Player.ImageMask.color = new Color(255, 255, 255, 60f / 255);
         }
     }
 
