@@ -29,7 +29,6 @@ static class Program
         for (var i = 0; i < 4; i++)
         {
             WalkTo("Switch" + i);
-            Engine.Step(50);
             if (master.SwitchCode[i]) Use();
         }
         Show("The levers are set to the code");
