@@ -38,17 +38,17 @@ public class RoofTile : MonoBehaviour
         isDown = true;
         hitable = false;
         var parent = this.gameObject.transform.parent;   
-        var _Rigidb2d = parent.GetComponent<Rigidbody2D>();
+        var parentBody = parent.GetComponent<Rigidbody2D>();
         // The parent's edge collider becomes a solid surface once the tile is no longer hitable.
         parent.GetComponent<EdgeCollider2D>().isTrigger = hitable;
-        _Rigidb2d.gravityScale = 0;
-        _Rigidb2d.bodyType = RigidbodyType2D.Static;
+        parentBody.gravityScale = 0;
+        parentBody.bodyType = RigidbodyType2D.Static;
     }
 
     private bool CheckIfHit(Collider2D col)
     {
         _Character = col.GetComponent<ICharacter>();
-        return !(_Character == null);
+        return _Character != null;
     }
 
     private void Hit()

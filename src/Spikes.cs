@@ -22,8 +22,8 @@ public class Spikes : MonoBehaviour, IThing, IInteractive
         if (collision.tag == Tags.Player.ToString())
         {
             //Damage Player
-            ICharacter _Player = collision.GetComponent<ICharacter>();
-            _Player.Damage(1);
+            ICharacter player = collision.GetComponent<ICharacter>();
+            player.Damage(1);
         }
         if (collision.tag == Tags.Pushable.ToString())
         {
@@ -33,8 +33,8 @@ public class Spikes : MonoBehaviour, IThing, IInteractive
         if (collision.tag == Tags.Grandma.ToString())
         {
             //Damage Grandma
-            ICharacter _Grandma = collision.GetComponent<ICharacter>();
-            _Grandma.Damage(1);
+            ICharacter grandma = collision.GetComponent<ICharacter>();
+            grandma.Damage(1);
         }
     }
 

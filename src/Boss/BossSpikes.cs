@@ -20,8 +20,8 @@ namespace Boss
                 return;
             }
             // The colliding object must carry an ICharacter component, or this is null.
-            var ICharackter = ((ICharacter) collision.GetComponent(typeof (ICharacter)));
-            ICharackter.Damage(1);
+            var character = (ICharacter) collision.GetComponent(typeof (ICharacter));
+            character.Damage(1);
         }
     }
 }
