@@ -20,7 +20,6 @@ public class Hatch : MonoBehaviour {
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
-        bool trueFalse = true;
         if (collision.tag == "Player")
         {
             var state = _GameMaster.hasKey;
@@ -30,7 +29,7 @@ public class Hatch : MonoBehaviour {
             }
             else
             {
-                if (state == trueFalse)
+                if (state)
                 {
                     _GameMaster.SetToolTipText("Wciśnij przycisk akcji, żeby otworzyć właz.");
                     if(_Player.TimerAction == 0 && (CrossPlatformInputManager.GetButtonDown("Action") || Input.GetKeyDown("e")))

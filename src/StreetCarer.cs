@@ -95,21 +95,21 @@ public class StreetCarer : MonoBehaviour
                         // Holds four lever labels. The loop runs over SwitchState.Length and reads
                         // SwitchCode, so SwitchState may have at most four entries and SwitchCode
                         // must be at least as long.
-                        var gameVariables = new string[4];
+                        var leverDirections = new string[4];
 
                         for (var i = 0; i < _GameMaster.SwitchState.Length; i++)
                         {
                             // A true code entry means the lever goes down.
-                            gameVariables[i] = _GameMaster.SwitchCode[i] ? "na dół" : "do góry";
+                            leverDirections[i] = _GameMaster.SwitchCode[i] ? "na dół" : "do góry";
                         }
 
                         if (_GameMaster.CheckSwitchState() == false)
                         {
                             message = "UŁOŻENIE DŻWIGNI : \n "
-                                   +"Pierwsza " + gameVariables[0] + " \n "
-                                   +"Druga " + gameVariables[1] + " \n "
-                                   +"Trzecia " + gameVariables[2] + " \n "
-                                   +"Czwarta " + gameVariables[3] + " \n "
+                                   +"Pierwsza " + leverDirections[0] + " \n "
+                                   +"Druga " + leverDirections[1] + " \n "
+                                   +"Trzecia " + leverDirections[2] + " \n "
+                                   +"Czwarta " + leverDirections[3] + " \n "
                                    +"IDŹ W LEWO";
                         }
                         else
@@ -130,8 +130,7 @@ public class StreetCarer : MonoBehaviour
                             _GameMaster.partQuest++;
                             CameraTriggerToEnableFirstPart.SetActive(true);
                             GrandmaTrigger.SetActive(true);
-                            string messageText = "PRZESUŃ SKRZYNIE \n ŻEBY ZNISZCZYĆ \n SZKŁO NA DRODZE";
-                            _GameMaster.setMeshRenderer(messageText);
+                            _GameMaster.setMeshRenderer("PRZESUŃ SKRZYNIE \n ŻEBY ZNISZCZYĆ \n SZKŁO NA DRODZE");
                         }
                         break;
 
@@ -154,8 +153,7 @@ public class StreetCarer : MonoBehaviour
                             Grandma.GetComponent<GrandmaBehavior>().goToFinish();
                             _GameMaster.spawnRoof = true;
                             roofSpawnStopTrigger.SetActive(true);
-                            string reminderText = "Pamiętaj o wyborach!";
-                            _GameMaster.setMeshRenderer(reminderText);
+                            _GameMaster.setMeshRenderer("Pamiętaj o wyborach!");
                         }
                         break;
                     default:

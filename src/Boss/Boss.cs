@@ -85,9 +85,9 @@ namespace Boss
             // Hidden by scaling to zero rather than being deactivated or destroyed.
             StartCollider.transform.localScale = Vector3.zero;
             GameObject[] deleteAfterBoss = GameObject.FindGameObjectsWithTag("deleteAfterBoss");
-            foreach (GameObject scaleParametes in deleteAfterBoss)
+            foreach (GameObject objectToHide in deleteAfterBoss)
             {
-                scaleParametes.transform.localScale = Vector3.zero;
+                objectToHide.transform.localScale = Vector3.zero;
             }
         }
 
