@@ -60,7 +60,6 @@ public class GameMaster : MonoBehaviour
     public Sprite[] HeartSprites;
 	public Image HeartsUI;
 
-	Player player;
     float time;
 
 	List<ParticleSystem> _Poisons = new List<ParticleSystem>();
@@ -101,13 +100,10 @@ public class GameMaster : MonoBehaviour
     {
         meshText = GameObject.FindWithTag("textMash").GetComponent<TextMesh>();
 
-        player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+        _Player = GameObject.FindGameObjectWithTag(Tags.Player.ToString()).GetComponent<Player>();
         end_score = 0;
         spawnRoof = false;
         grandmaIsBySteetCarer = false;
-        // Looks the player up a second time by the Tags.Player name; both player and _Player are
-        // used below.
-        _Player = GameObject.FindGameObjectWithTag(Tags.Player.ToString()).GetComponent<Player>();
         InfoText = string.Empty;
         if(InfoTextObj == null)
         {
@@ -165,7 +161,7 @@ public class GameMaster : MonoBehaviour
     {
 		// HeartSprites needs an entry for every hp value from 0 to the maximum, or this indexing
 		// throws.
-		HeartsUI.sprite = HeartSprites[player.hp];
+		HeartsUI.sprite = HeartSprites[_Player.hp];
         ScoreText.text = string.Empty + score;
         // Levels outside 1..3 leave the coin tally texts unchanged; level 3 also fills the third
         // end screen.
