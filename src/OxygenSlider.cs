@@ -12,7 +12,7 @@ public class OxygenSlider : MonoBehaviour
     Player _Player;
 
     int _sliderState;
-    bool _isInOToxicCloud;
+    bool _isInToxicCloud;
 
     public int DamagePoints;
 
@@ -34,8 +34,8 @@ public class OxygenSlider : MonoBehaviour
         // When the player enters already wearing the mask, no damage loop starts.
         if (!collision.CompareTag("Player") || _Player.hasMask)
             return;
-        Slider.transform.localScale = Vector3.one * 1f;
-        _isInOToxicCloud = true;
+        Slider.transform.localScale = Vector3.one;
+        _isInToxicCloud = true;
         StartCoroutine(Damage());
 
     }
@@ -48,15 +48,15 @@ public class OxygenSlider : MonoBehaviour
                 Slider.transform.localScale = Vector3.zero;
                 _sliderState = SliderMaxValue;
                 _Slider.value = _sliderState;
-                _isInOToxicCloud = false;
+                _isInToxicCloud = false;
                 StopAllCoroutines();
             }
 
-            // _isInOToxicCloud tells that a damage loop runs, so only one drains at a time.
-            if (!_Player.hasMask && !_isInOToxicCloud)
+            // _isInToxicCloud tells that a damage loop runs, so only one drains at a time.
+            if (!_Player.hasMask && !_isInToxicCloud)
             {
-                Slider.transform.localScale = Vector3.one * 1f;
-                _isInOToxicCloud = true;
+                Slider.transform.localScale = Vector3.one;
+                _isInToxicCloud = true;
                 StartCoroutine(Damage());
             }
         }
@@ -75,7 +75,7 @@ public class OxygenSlider : MonoBehaviour
         Slider.transform.localScale = Vector3.zero;
         _sliderState = SliderMaxValue;
         _Slider.value = _sliderState;
-        _isInOToxicCloud = false;
+        _isInToxicCloud = false;
         StopAllCoroutines();
     }
     IEnumerator Damage()
@@ -83,7 +83,7 @@ public class OxygenSlider : MonoBehaviour
         _sliderState = _sliderState - DamagePoints;
         _Slider.value = _sliderState;
         yield return new WaitForSeconds(2);
-        if (_isInOToxicCloud)
+        if (_isInToxicCloud)
             StartCoroutine(Damage());
     }
 }
