@@ -19,7 +19,7 @@ namespace Communication
             var infoText = _dialog.ShowCollection().First().ToString();
             // Skips the update when the same text is already showing.
             if (GetGameMaster().InfoText == infoText) { return; }
-            GetGameMaster().SetInfoText(_dialog.ShowCollection().First().ToString());
+            GetGameMaster().SetInfoText(infoText);
         }
 
         public string GetMessage()

@@ -17,7 +17,7 @@ namespace Communication
             // The explicit string cast yields null when the element is absent.
             _messageBody = (string)message.Element("Body");
             _fromWhom = (string)message.Element("FromWhom");
-            _toWhom = (string)message.Element("ToWhom"); ;
+            _toWhom = (string)message.Element("ToWhom");
             _audioFile = (string)message.Element("Audio");
             _nameExchange = new NameValueCollection
             {
