@@ -34,7 +34,7 @@ public class CameraFollow : MonoBehaviour {
         var camera = new Following2DCamera(new XCoordsStruct(Xmax, Xmin), new YCoordsStruct(Ymax, Ymin));
 		// With no target set, the camera falls back to the Player-tagged object if one exists.
 		if (!Target && player){
-			AssignTarget(GameObject.FindGameObjectWithTag("Player").transform);
+			AssignTarget(player.transform);
 		}
         if (!Target)
         {

@@ -74,7 +74,7 @@ public class GrandmaBehavior : MonoBehaviour, ICharacter
             _GameMaster.grandmaIsBySteetCarer = false;
             _GameMaster.canFinishLevel = true;
             // Throws if no object carries the "keyLock" tag.
-            GameObject.FindWithTag("keyLock").gameObject.GetComponent<Animator>().SetBool("state", true);
+            GameObject.FindWithTag("keyLock").GetComponent<Animator>().SetBool("state", true);
         }
 
         if (collision.tag == "roofSpawnerStop")

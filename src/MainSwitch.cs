@@ -47,7 +47,7 @@ public class MainSwitch : MonoBehaviour
                 {
                     state = true;
                     gameObject.GetComponent<Animator>().SetBool("state", state);
-                    PlatformToActive.gameObject.GetComponent<Animator>().SetBool("goDown", true);
+                    PlatformToActive.GetComponent<Animator>().SetBool("goDown", true);
                     foreach (GameObject g in SwitchCollidersToDestory)
                     {
                         // Removing the colliders stops the player toggling the other switches

@@ -16,7 +16,7 @@ public class TileTrigger : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        _RoofTileChildGroup = this.gameObject.transform.parent.gameObject.transform;
+        _RoofTileChildGroup = transform.parent;
         // If several siblings are tagged RoofTile, the last one in the loop wins.
         foreach (Transform child in _RoofTileChildGroup)
         {

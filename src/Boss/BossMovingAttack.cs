@@ -34,8 +34,7 @@ namespace Boss
             }
             // The target is where the player stood when Attack was called; later movement is not
             // followed.
-            var playerPos = new Vector3(Player.transform.position.x, Player.transform.position.y,
-                Player.transform.position.z);
+            var playerPos = Player.transform.position;
             if (_bossScript.Counter <= _bossScript.MaxCount)
             {
                 StartCoroutine(JumpToTheObject(playerPos));
@@ -101,7 +100,7 @@ namespace Boss
         /// </summary>
         private Vector3 Vector3WithYMin(Vector3 posToCalibrate)
         {
-            var pos = new Vector3(posToCalibrate.x, posToCalibrate.y, posToCalibrate.z);
+            var pos = posToCalibrate;
             if (pos.y < YMin)
             {
                 pos = new Vector3(pos.x, YMin, pos.z);

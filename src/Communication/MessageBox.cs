@@ -11,12 +11,12 @@ namespace Communication
         /// </summary>
         public void Show()
         {
-            Box.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            Box.transform.localScale = new Vector3(1f, 1f, 1f);
         }
 
         public void Hide()
         {
-            Box.gameObject.transform.localScale = Vector3.zero;
+            Box.transform.localScale = Vector3.zero;
         }
     }
 }
