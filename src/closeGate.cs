@@ -7,7 +7,7 @@ public class closeGate : MonoBehaviour {
     public GameObject Boss;
     public GameObject NewCamera;
 
-    private bool _check;
+    private bool _isClosed;
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
@@ -16,13 +16,13 @@ public class closeGate : MonoBehaviour {
 
         // Fires once: it grows the start collider, shows the gate block, starts the boss fight and
         // switches camera.
-        if (!_check)
+        if (!_isClosed)
         {
             StartCollider.transform.localScale = new Vector3(2, 4, 1);
             GateBlockToShow.SetActive(true);
             Boss.GetComponent<Boss.Boss>().StartFight();
             NewCamera.SetActive(true);
         }
-        _check = true;
+        _isClosed = true;
     }
 }

@@ -8,21 +8,21 @@ public class gate : MonoBehaviour {
     public GameObject StartCollider;
     public string TextToolTip;
     public Sprite mySprite;
-    bool _check = false;
+    bool _startColliderHidden = false;
     Transform _startScale = null;
 
     public void Start()
     {
         _gameMaster = GameObject.FindGameObjectWithTag(Tags.GameMaster.ToString()).GetComponent<GameMaster>();
 
-        // Start runs once per component, so _check is always false here.
-        if (_check)
+        // Start runs once per component, so _startColliderHidden is always false here.
+        if (_startColliderHidden)
             return;
         // This stores a reference to the Transform, not a copy of its scale, so it tracks the zero
         // scale set next.
         _startScale = StartCollider.transform;
         StartCollider.transform.localScale = Vector3.zero;
-        _check = true;
+        _startColliderHidden = true;
     }
 
     private GameMaster GetGameMaster()
