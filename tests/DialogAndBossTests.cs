@@ -15,7 +15,7 @@ public class DialogAndBossTests : GameTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void D1_CutscenePlaysItsDialogueThenGivesControlBack(bool mobileSewage)
+    public void CutscenePlaysItsDialogueThenGivesControlBack(bool mobileSewage)
     {
         if (mobileSewage) Application.platform = RuntimePlatform.Android;
         var master = Scenes.Level(1);
@@ -92,7 +92,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void D2_CameraFollowsWithinItsBoundsAndCameraYZonesChangeThem()
+    public void CameraFollowsWithinItsBoundsAndCameraYZonesChangeThem()
     {
         Scenes.Level(1);
         var camera = GameObject.FindWithTag("MainCamera").GetComponent<CameraFollow>();
@@ -125,7 +125,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void D3_CrowdOpensItsCutsceneOnRelease()
+    public void CrowdOpensItsCutsceneOnRelease()
     {
         var master = Scenes.Level(1);
         var crowd = Scenes.Zone<Crowd>("Crowd", 10);
@@ -145,7 +145,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void E1_HatchOpensOnlyWithTheKey()
+    public void HatchOpensOnlyWithTheKey()
     {
         var master = Scenes.Level(2);
         var hatch = Scenes.Zone<Hatch>("Hatch", 10);
@@ -170,7 +170,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void E2_WaterTowerEndsLevelTwoAndSavesLevelThree()
+    public void WaterTowerEndsLevelTwoAndSavesLevelThree()
     {
         var master = Scenes.Level(2);
         var lever = Scenes.Zone<SwitchOnWaterTower>("TowerSwitch", 10);
@@ -191,7 +191,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void E3_DestroyingTheObjectEndsTheGame()
+    public void DestroyingTheObjectEndsTheGame()
     {
         var master = Scenes.Level(3);
         var ending = Scenes.Make("LastObstacle").AddComponent<endGameOnDestory>();
@@ -205,7 +205,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void E4_BossFightFromTheGateToTheKill()
+    public void BossFightFromTheGateToTheKill()
     {
         Random.InitState(7);
         var master = Scenes.Level(3);
@@ -298,7 +298,7 @@ public class DialogAndBossTests : GameTest
     }
 
     [Fact]
-    public void E4_BossSpikesHurtUnlessTheUmbrellaIsUp()
+    public void BossSpikesHurtUnlessTheUmbrellaIsUp()
     {
         Scenes.Level(3);
         var spikes = Scenes.Zone<BossSpikes>("BossSpikes", 10);

@@ -6,7 +6,7 @@ using Xunit;
 public class Level1Tests : GameTest
 {
     [Fact]
-    public void C1_MainSwitchLowersThePlatformOnlyWithTheCodeMatched()
+    public void MainSwitchLowersThePlatformOnlyWithTheCodeMatched()
     {
         var master = Scenes.Level1();
         Engine.Step(1);
@@ -37,7 +37,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C2_CaretakerAdvancesEachStepOnlyWhenItsConditionHolds()
+    public void CaretakerAdvancesEachStepOnlyWhenItsConditionHolds()
     {
         var master = Scenes.Level1();
         Engine.Step(1);
@@ -95,7 +95,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C3_GrandmaWalksToTheCaretakerThenToTheFinish()
+    public void GrandmaWalksToTheCaretakerThenToTheFinish()
     {
         var master = Load(1);
         var glass = Scenes.Make("GlassBox", 30, 5).AddComponent<Rigidbody2D>();
@@ -140,7 +140,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C4_GateOpensOnReleaseOnlyWithTheKey()
+    public void GateOpensOnReleaseOnlyWithTheKey()
     {
         var master = Scenes.Level(1);
         var door = Scenes.Zone<gate>("Gate", 10);
@@ -167,7 +167,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C5_KeyLockFinishesTheLevelWhenGrandmaIsThere()
+    public void KeyLockFinishesTheLevelWhenGrandmaIsThere()
     {
         UnityEngine.SceneManagement.SceneManager.Register(4, "SampleScene", () => Scenes.Make("EndScreen"));
         var master = Load(1);
@@ -189,7 +189,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C6_TileFallsForThePlayerAtOnceForGrandmaLaterAndHitsUntilDown()
+    public void TileFallsForThePlayerAtOnceForGrandmaLaterAndHitsUntilDown()
     {
         Scenes.Level1();
         var group = Scenes.Make("TileGroup", 100, 10);
@@ -229,7 +229,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C7_SpikesHurtPlayerAndGrandmaAndGoUnderAPushable()
+    public void SpikesHurtPlayerAndGrandmaAndGoUnderAPushable()
     {
         Scenes.Level1();
         var spikes = Scenes.Zone<Spikes>("Spikes", 100);
@@ -248,7 +248,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C8_RoofsSpawnUpToTheMaximumAndGoOnContact()
+    public void RoofsSpawnUpToTheMaximumAndGoOnContact()
     {
         var master = Scenes.Level1();
         master.maxCountRoofs = 3;
@@ -278,7 +278,7 @@ public class Level1Tests : GameTest
     }
 
     [Fact]
-    public void C9_DropsFallEveryIntervalGoBelowTheirLineAndStopOnRequest()
+    public void DropsFallEveryIntervalGoBelowTheirLineAndStopOnRequest()
     {
         var spawner = Scenes.Make("DropSpawner", 0, 20).AddComponent<DropSpanwer>();
         spawner.Drop = Scenes.Make("Drop", tag: "Drop", active: false);

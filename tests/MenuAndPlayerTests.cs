@@ -9,7 +9,7 @@ using Xunit;
 public class MenuAndPlayerTests : GameTest
 {
     [Fact]
-    public void A1_NewGameSavesLevelOneFadesOutThenLoadsIt()
+    public void NewGameSavesLevelOneFadesOutThenLoadsIt()
     {
         Load(0);
         var image = Scenes.Get<Image>("UI");
@@ -26,7 +26,7 @@ public class MenuAndPlayerTests : GameTest
     [Theory]
     [InlineData(3, 3)]
     [InlineData(0, 1)]
-    public void A2_ContinueLoadsTheSavedLevelOrLevelOne(int saved, int expected)
+    public void ContinueLoadsTheSavedLevelOrLevelOne(int saved, int expected)
     {
         SceneManager.Register(3, "Level3", () => Scenes.Level(3));
         Load(0);
@@ -37,7 +37,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A3_BackToMenuLoadsSceneZero()
+    public void BackToMenuLoadsSceneZero()
     {
         Load(1);
         Scenes.Get<LoadScene>("UI").LoadMenu();
@@ -46,7 +46,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A4_QuitEndsTheFrames()
+    public void QuitEndsTheFrames()
     {
         Load(0);
         Scenes.Get<exit>("Exit").Quit();
@@ -57,7 +57,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A5_SavedLevelIsReadByANewRun()
+    public void SavedLevelIsReadByANewRun()
     {
         Save.SaveGame.SaveGameLvl(2);
         Engine.Reset();
@@ -74,7 +74,7 @@ public class MenuAndPlayerTests : GameTest
     [InlineData(1, true, "'KLIKNIĘCIE NA EKRAN' - przewiń dialog")]
     [InlineData(2, false, "'KLAWISZ [G]' - maska gazowa")]
     [InlineData(2, true, "'MASKA NA PRAWYM ANALOGU'")]
-    public void A6_SignSticksAndLeverCodeFollowLevelAndPlatform(int level, bool mobile, string sign)
+    public void SignSticksAndLeverCodeFollowLevelAndPlatform(int level, bool mobile, string sign)
     {
         Random.InitState(3);
         if (mobile) Application.platform = RuntimePlatform.Android;
@@ -89,7 +89,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A6_HudShowsHeartsScoreTalliesTextsTimerKeyPauseAndPoison()
+    public void HudShowsHeartsScoreTalliesTextsTimerKeyPauseAndPoison()
     {
         var master = Scenes.Level(3);
         var poison = Scenes.Make("Poison", tag: "Poison").AddComponent<ParticleSystem>();
@@ -125,7 +125,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A7_CheckpointBecomesTheRespawnPoint()
+    public void CheckpointBecomesTheRespawnPoint()
     {
         var master = Scenes.Level(1);
         var point = Scenes.Zone<CheckPoint>("CheckPoint", 10, 2);
@@ -139,7 +139,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A8_PlayerPicksUpCoinOthersDoNot()
+    public void PlayerPicksUpCoinOthersDoNot()
     {
         var master = Scenes.Level1();
         Engine.Step(1);
@@ -154,7 +154,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void A9_TrashScoresUnlessItLandsOnGround()
+    public void TrashScoresUnlessItLandsOnGround()
     {
         var master = Scenes.Level(1);
         var picked = Scenes.Zone<trashDestory>("Trash", 0);
@@ -169,7 +169,7 @@ public class MenuAndPlayerTests : GameTest
     [Theory]
     [InlineData("Umbrela", "parasol")]
     [InlineData("OxygenMask", "maska")]
-    public void A10_MachineTradesFiveCoinsForItsItem(string item, string word)
+    public void MachineTradesFiveCoinsForItsItem(string item, string word)
     {
         var master = Scenes.Level(1);
         var machine = Scenes.Zone<Machine>("Machine", 10);
@@ -198,7 +198,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B1_PlayerMovesAndJumpsOnlyFromTheGround()
+    public void PlayerMovesAndJumpsOnlyFromTheGround()
     {
         var master = Scenes.Level(1);
         Engine.Step(1);
@@ -241,7 +241,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B2_DamageFlashesAndReloadsTheSceneAtZero()
+    public void DamageFlashesAndReloadsTheSceneAtZero()
     {
         Load(1);
         var player = Player;
@@ -258,7 +258,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B3_UmbrellaGoesUpWhileZIsHeld()
+    public void UmbrellaGoesUpWhileZIsHeld()
     {
         Scenes.Level(1);
         Engine.Step(1);
@@ -284,7 +284,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B4_ToxicCloudDrainsOxygenUnlessMaskedAndRespawnsWhenEmpty()
+    public void ToxicCloudDrainsOxygenUnlessMaskedAndRespawnsWhenEmpty()
     {
         Load(1);
         var player = Player;
@@ -327,7 +327,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B5_PlayerPushesTheBoxWhichLocksAtItsTarget()
+    public void PlayerPushesTheBoxWhichLocksAtItsTarget()
     {
         var master = Scenes.Level(1);
         var box = Scenes.Area("Box", 0, 0.5f, "Pushable");
@@ -373,7 +373,7 @@ public class MenuAndPlayerTests : GameTest
     }
 
     [Fact]
-    public void B6_WallSlidesThePlayerDown()
+    public void WallSlidesThePlayerDown()
     {
         Scenes.Level(1);
         var wall = Scenes.Make("Wall", 5);
