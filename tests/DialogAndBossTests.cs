@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-/// <summary>Jobs D (dialogues, camera) and E (levels 2-3 and the boss).</summary>
+/// <summary>Dialogues, camera, levels 2-3 and the boss.</summary>
 public class DialogAndBossTests : GameTest
 {
     const string Conversation = "<Dialog>"

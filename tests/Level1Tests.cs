@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs C: the level 1 quest, hazards and drops, on the example's level 1.</summary>
+/// <summary>The level 1 quest, hazards and drops, on the example's level 1.</summary>
 public class Level1Tests : GameTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-/// <summary>Jobs A (menu, saving, HUD, pickups, vending machine) and B (the player).</summary>
+/// <summary>Menu, saving, HUD, pickups, the vending machine and the player.</summary>
 public class MenuAndPlayerTests : GameTest
 {
     [Fact]
